@@ -1,0 +1,193 @@
+using System;
+using CLROBS;
+using System.Drawing; // pixelformat
+using System.Windows.Forms; // foreach
+using System.Threading; // mutex support
+
+namespace SyleLin
+{
+  /// <summary>
+  /// Host image source that owns one renderer and one IRC connection; _lock guards both because IRC
+  /// events, Tick and Render can arrive on different threads.
+  /// </summary>
+  public class DalraRaIrcImageSource : AbstractImageSource, IDisposable
+  {
+    private GdiPlusRenderer _renderer;
+    private IrcManager  _ircManager;
+    private XElement _config;
+    private SyleLinSettings _settings;
+
+    private object _lock = new object();
+
+    public DalraRaIrcImageSource(XElement data)
+    {
+      _config = data;
+      _settings = new SyleLinSettings(data);
+
+      UpdateSettings();
+    }
+
+
+    public override void UpdateSettings()
+    {
+      // RenderWidth and RenderHeight are already clamped to 16..4096, so the uint casts never see
+      // a negative value.
+      uint width = (uint)_settings.RenderWidth;
+      uint height = (uint)_settings.RenderHeight;
+
+      Size.X = (float)width;
+      Size.Y = (float)height;
+
+      // Update the OBS defined width and height as well.
+      _settings.ObsDefinedWidth = (int)width;
+      _settings.ObsDefinedHeight = (int)height;
+
+      lock (_lock)
+      {
+        // A new renderer replaces the old one without disposing it first, so that texture and GDI
+        // resources are left to the garbage collector.
+        _renderer = new GdiPlusRenderer(GS, _settings);
+      }
+
+      // Every settings change drops the IRC connection and reconnects with the new settings.
+      RestartIrcListener();
+    }
+
+    private void MessageReceived(object sender, IrcManagerMessageReceivedEventArgs e)
+    {
+      // Uses the current time rather than e.ReceiveDate, so fade timing counts from when the line
+      // is queued here.
+      IrcManagerMessage msg = new IrcManagerMessage() 
+      { 
+        Source = e.Source, 
+        NickName = e.NickName, 
+        Message = e.Message, 
+        ReceiveDate = DateTime.Now 
+      };
+
+      lock (_lock)
+      {
+        if (_renderer != null)          
+          _renderer.AddMessage(msg);
+      }
+    } 
+
+    public override void Tick(float fSeconds)
+    {
+      base.Tick(fSeconds);              
+
+      lock (_lock)
+      {
+        if (_renderer != null)
+          _renderer.Update(fSeconds);
+      }
+    }
+
+    public override void Render(float x, float y, float width, float height)
+    {
+      lock (_lock) 
+      {
+        if (_renderer != null)
+        {          
+          _renderer.Draw();
+          // The texture is stretched over the rectangle the host passes, with 0xffffffff as an
+          // opaque white tint.
+          GS.DrawSprite(_renderer.Texture, 0xffffffff, x, y, x + width, y + height);
+        }        
+      }
+    } 
+
+    private void RestartIrcListener()
+    {
+      // remove existing irc manager. Employ new one with updated settings      
+      StopIrcManager();
+      StartIrcManager();
+    }
+    
+    private void IrcConnectionFailed(object sender, EventArgs e)
+    {           
+      // A modal box; the thread that raised the event is held until the user closes it.
+      MessageBox.Show("IRC connection failed.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+    }
+
+    private void IrcConnectionEstablished(object sender, EventArgs e)
+    {      
+      // irc connection established       
+    }  
+
+    private void StartIrcManager()
+    {
+      IrcManagerSettings ircSettings = new IrcManagerSettings()
+      {
+        HostName = _settings.IrcServer,
+        Port = _settings.IrcServerPort,
+        UserName = _settings.IrcServerNickName,
+        NickName = _settings.IrcServerNickName,
+        RealName = _settings.IrcServerNickName,
+        Password = _settings.IrcServerPassword,
+        ChannelName = _settings.IrcServerChannelName,
+        BroadcasterNickName = _settings.BroadcasterNickName
+      };
+
+      lock (_lock)
+      {
+        // Built under the lock so MessageReceived cannot see a half-set-up manager; the lists are
+        // copied before Start so the first messages are already sorted into roles.
+        _ircManager = new IrcManager(ircSettings);
+        
+        // Open log diag            
+        if (_settings.ShowLogDialog)
+          _ircManager.ShowLogDialog(_settings);
+
+        _ircManager.MessageReceived += MessageReceived;
+        _ircManager.ConnectionEstablished += IrcConnectionEstablished;
+        _ircManager.ConnectionFailed += IrcConnectionFailed;
+
+        // Send mod list to IrcManager
+        _ircManager.ModeratorList = _settings.ModeratorList;
+
+        // Send friend list to IrcManager
+        _ircManager.FriendList = _settings.FriendList;
+
+        // Foe
+        _ircManager.FoeList = _settings.FoeList;
+
+        // Ignore
+        _ircManager.IgnoreList = _settings.IgnoreList;
+
+        _ircManager.Start();
+      }
+    }
+
+    private void StopIrcManager()
+    {      
+      // Clean up existing ircmanager
+      lock (_lock)
+      {
+        if (_ircManager != null)
+        {
+          // Handlers are removed before Stop so no late events reach this source after it is
+          // stopped.
+          _ircManager.MessageReceived -= MessageReceived;
+          _ircManager.ConnectionEstablished -= IrcConnectionEstablished;
+          _ircManager.ConnectionFailed -= IrcConnectionFailed;
+
+          _ircManager.Stop();
+          _ircManager = null; 
+        }
+      }                  
+    }
+
+    public void Dispose()
+    {
+      StopIrcManager();  
+
+      // GdiPlusRenderer      
+      if (_renderer != null)
+      {
+        _renderer.Dispose();
+        _renderer = null;
+      }
+    }
+  }
+}
