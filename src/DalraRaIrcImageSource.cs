@@ -173,6 +173,7 @@ namespace SyleLin
           _ircManager.ConnectionFailed -= IrcConnectionFailed;
 
           _ircManager.Stop();
+          _ircManager.Dispose();
           _ircManager = null; 
         }
       }                  

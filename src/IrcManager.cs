@@ -6,7 +6,7 @@ namespace SyleLin {
     using System.Windows.Forms;
     using System.Threading;
     using Meebey.SmartIrc4net;
-    using SyleLin.IrcManagment;
+    using global::SyleLin.IrcManagment;
     
     public class IrcManager : IDisposable {
 
@@ -83,12 +83,21 @@ namespace SyleLin {
             _settings = settings;
         }
 
+        /// <summary>
+        /// Not modal; the dialog belongs to the calling thread.
+        /// </summary>
         public void ShowLogDialog(SyleLinSettings settings) {
+            _logDialog = new LogDialog(settings);
+            _logDialog.Show();
         }
 
+        /// <summary>
+        /// Lines arrive on the IRC listening thread, so the dialog's own thread appends them; once
+        /// the dialog is closed its handle is gone and lines are dropped.
+        /// </summary>
         public void AddLogMessage(String message) {
-            if (_logDialog != null) {
-                _logDialog.AddMessage(message);
+            if (_logDialog != null && _logDialog.IsHandleCreated) {
+                _logDialog.BeginInvoke(new Action<String>(_logDialog.AddMessage), message);
             }
         }
         
@@ -253,7 +262,7 @@ namespace SyleLin {
         public void Dispose() {
             if (_logDialog != null) {
                 FormCollection fc = Application.OpenForms;
-                foreach (Form frm in fc) {
+                foreach (Form frm in fc.Cast<Form>().ToArray()) {
                     if (_logDialog == frm) {
                         _logDialog.Close();
                     }
