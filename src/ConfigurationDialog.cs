@@ -209,8 +209,9 @@ namespace SyleLin {
             TabPage page = new TabPage(text);
             TableLayoutPanel table = new TableLayoutPanel();
             table.ColumnCount = columnCount;
-            table.Dock = DockStyle.Fill;
-            table.AutoScroll = true;
+            table.Dock = DockStyle.Top;
+            table.AutoSize = true;
+            page.AutoScroll = true;
             table.ColumnStyles.Add(new ColumnStyle());
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
             page.Controls.Add(table);
@@ -311,6 +312,7 @@ namespace SyleLin {
             AddRow(picture, "Fade out time (s):", this.fadeOutTimeNumericUpDown);
 
             this.colorsTableLayoutPanel = NewPage(this.tabControl, "Colours", 7);
+            this.colorsTableLayoutPanel.ColumnStyles.Clear();
             foreach (String header in new[] { "", "Nickname", "", "Outline", "Message", "", "Outline" }) {
                 this.colorsTableLayoutPanel.Controls.Add(new Label() { Text = header, AutoSize = true });
             }
