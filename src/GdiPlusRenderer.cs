@@ -74,6 +74,7 @@ namespace SyleLin
         graphics.SmoothingMode = SmoothingMode.AntiAlias;
         float lineHeight = font.GetHeight(graphics);
         float y = _canvas.Height;
+        List<KeyValuePair<float, List<Run>>> placed = new List<KeyValuePair<float, List<Run>>>();
 
         // From the newest message upwards; the first one that no longer fits is dropped with all
         // older ones.
@@ -87,8 +88,13 @@ namespace SyleLin
           }
           y -= lines.Count * lineHeight;
           for (int line = 0; line < lines.Count; line++)
-            DrawLine(graphics, lines[line], font, y + line * lineHeight);
+            placed.Add(new KeyValuePair<float, List<Run>>(y + line * lineHeight, lines[line]));
         }
+
+        // The outline is a pass of its own, drawn first under all the text.
+        if (_settings.FontOutline)
+          placed.ForEach(line => DrawLine(graphics, line.Value, font, line.Key, true));
+        placed.ForEach(line => DrawLine(graphics, line.Value, font, line.Key, false));
       }
 
       BitmapData bits = _canvas.LockBits(new Rectangle(0, 0, _canvas.Width, _canvas.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
@@ -115,7 +121,8 @@ namespace SyleLin
     private List<List<Run>> Layout(IrcManagerMessage message, Font font)
     {
       Color nickColor, nickOutline, messageColor, messageOutline;
-      RoleColors(message.Source, out nickColor, out nickOutline, out messageColor, out messageOutline);
+      RoleColors(message.Source, "Nickname", out nickColor, out nickOutline);
+      RoleColors(message.Source, "Message", out messageColor, out messageOutline);
       float alpha = _settings.Opacity * FadeAlpha(message);
       string time = message.ReceiveDate.ToString(_settings.TimeFormat);
 
@@ -191,9 +198,9 @@ namespace SyleLin
     }
 
     /// <summary>
-    /// The outline is a pass of its own under the text.
+    /// Draws either the outline or the fill of a line's runs.
     /// </summary>
-    private void DrawLine(Graphics graphics, List<Run> line, Font font, float y)
+    private void DrawLine(Graphics graphics, List<Run> line, Font font, float y, bool outline)
     {
       float emSize = font.SizeInPoints * graphics.DpiY / 72f;
       float x = 0;
@@ -202,57 +209,36 @@ namespace SyleLin
         using (GraphicsPath path = new GraphicsPath())
         {
           path.AddString(run.Text, font.FontFamily, (int)font.Style, emSize, new PointF(x, y), StringFormat.GenericTypographic);
-          if (_settings.FontOutline)
+          if (outline)
           {
             using (Pen pen = new Pen(run.Outline, _settings.FontOutlineThickness * 2) { LineJoin = LineJoin.Round })
               graphics.DrawPath(pen, path);
           }
-          using (Brush brush = new SolidBrush(run.Fill))
-            graphics.FillPath(brush, path);
+          else
+          {
+            using (Brush brush = new SolidBrush(run.Fill))
+              graphics.FillPath(brush, path);
+          }
         }
         x += Width(run.Text, font);
       }
     }
 
     /// <summary>
-    /// A role's outline colours are its own only where its Different...Outline flag is set.
+    /// A role's colours for its nickname or message part, read by the names of its
+    /// SyleLinSettings properties; the outline is its own only where its Different...Outline flag
+    /// is set.
     /// </summary>
-    private void RoleColors(IrcManagerMessageSource source, out Color nick, out Color nickOutline, out Color message, out Color messageOutline)
+    private void RoleColors(IrcManagerMessageSource source, string part, out Color fill, out Color outline)
     {
-      Color outline = _settings.FontOutlineColor;
-      switch (source)
-      {
-        case IrcManagerMessageSource.Broadcaster:
-          nick = _settings.BroadcasterNicknameFontColor;
-          nickOutline = _settings.DifferentBroadcasterNicknameOutline ? _settings.BroadcasterNicknameFontOutlineColor : outline;
-          message = _settings.BroadcasterMessageFontColor;
-          messageOutline = _settings.DifferentBroadcasterMessageOutline ? _settings.BroadcasterMessageFontOutlineColor : outline;
-          break;
-        case IrcManagerMessageSource.Moderator:
-          nick = _settings.ModeratorNicknameFontColor;
-          nickOutline = _settings.DifferentModeratorNicknameOutline ? _settings.ModeratorNicknameFontOutlineColor : outline;
-          message = _settings.ModeratorMessageFontColor;
-          messageOutline = _settings.DifferentModeratorMessageOutline ? _settings.ModeratorMessageFontOutlineColor : outline;
-          break;
-        case IrcManagerMessageSource.Friend:
-          nick = _settings.FriendNicknameFontColor;
-          nickOutline = _settings.DifferentFriendNicknameOutline ? _settings.FriendNicknameFontOutlineColor : outline;
-          message = _settings.FriendMessageFontColor;
-          messageOutline = _settings.DifferentFriendMessageOutline ? _settings.FriendMessageFontOutlineColor : outline;
-          break;
-        case IrcManagerMessageSource.Foe:
-          nick = _settings.FoeNicknameFontColor;
-          nickOutline = _settings.DifferentFoeNicknameOutline ? _settings.FoeNicknameFontOutlineColor : outline;
-          message = _settings.FoeMessageFontColor;
-          messageOutline = _settings.DifferentFoeMessageOutline ? _settings.FoeMessageFontOutlineColor : outline;
-          break;
-        default:
-          nick = _settings.UserNicknameFontColor;
-          nickOutline = _settings.DifferentUserNicknameOutline ? _settings.UserNicknameFontOutlineColor : outline;
-          message = _settings.UserMessageFontColor;
-          messageOutline = _settings.DifferentUserMessageOutline ? _settings.UserMessageFontOutlineColor : outline;
-          break;
-      }
+      string role = source.ToString();
+      fill = (Color)Setting(role + part + "FontColor");
+      outline = (bool)Setting("Different" + role + part + "Outline") ? (Color)Setting(role + part + "FontOutlineColor") : _settings.FontOutlineColor;
+    }
+
+    private object Setting(string name)
+    {
+      return typeof(SyleLinSettings).GetProperty(name).GetValue(_settings);
     }
 
     public void Dispose()

@@ -16,14 +16,31 @@ namespace SyleLin.Tests
     }
 
     /// <summary>
-    /// Shows the dialog modally, as the factory does, and works on it once it is open.
+    /// Shows the dialog modally, as the factory does, and works on it once it is open; what the
+    /// action throws fails the test.
     /// </summary>
     private static DialogResult Show(ConfigurationDialog dialog, Action action)
     {
+      Exception error = null;
       Timer timer = new Timer() { Interval = 200 };
-      timer.Tick += (s, e) => { timer.Stop(); action(); };
+      timer.Tick += (s, e) =>
+      {
+        timer.Stop();
+        try
+        {
+          action();
+        }
+        catch (Exception ex)
+        {
+          error = ex;
+          dialog.Close();
+        }
+      };
       timer.Start();
-      return dialog.ShowDialog();
+      DialogResult result = dialog.ShowDialog();
+      if (error != null)
+        throw new InvalidOperationException("The dialog failed.", error);
+      return result;
     }
 
     private static void Enter(ConfigurationDialog dialog, string port)
@@ -94,7 +111,7 @@ namespace SyleLin.Tests
       });
       closer.Stop();
       Assert.Equal(DialogResult.Cancel, result);
-      Assert.NotEmpty(messages);
+      Assert.Equal(new[] { "DalraRa Irc" }, messages);
       Assert.Null(data.GetString("ircServer", null));
     }
   }

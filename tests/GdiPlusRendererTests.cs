@@ -68,6 +68,25 @@ namespace SyleLin.Tests
     }
 
     [Fact]
+    public void OutlineIsTheRolesOwnOnlyWhereItsFlagIsSet()
+    {
+      SyleLinSettings settings = Settings();
+      settings.FontOutline = true;
+      settings.FontOutlineColor = Color.Yellow;
+      settings.DifferentFriendNicknameOutline = true;
+      settings.FriendNicknameFontOutlineColor = Color.Lime;
+      settings.FriendMessageFontOutlineColor = Color.Magenta;
+      GdiPlusRenderer renderer = new GdiPlusRenderer(GraphicsSystem.Instance, settings);
+      renderer.AddMessage(new IrcManagerMessage() { Source = IrcManagerMessageSource.Friend, NickName = "pal", Message = "hello", ReceiveDate = DateTime.Now });
+      int alpha;
+      Point[] nickOutline = Pixels(renderer, Color.Lime, out alpha);
+      Point[] messageOutline = Pixels(renderer, Color.Yellow, out alpha);
+      Assert.NotEmpty(nickOutline);
+      Assert.True(messageOutline.Max(p => p.X) > nickOutline.Max(p => p.X));
+      Assert.Empty(Pixels(renderer, Color.Magenta, out alpha));
+    }
+
+    [Fact]
     public void MessageStandsBesideOrBelowTheNickname()
     {
       foreach (RenderAlignment alignment in new[] { RenderAlignment.Horizontal, RenderAlignment.Vertical })
