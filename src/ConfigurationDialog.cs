@@ -212,8 +212,6 @@ namespace SyleLin {
             table.Dock = DockStyle.Top;
             table.AutoSize = true;
             page.AutoScroll = true;
-            table.ColumnStyles.Add(new ColumnStyle());
-            table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
             page.Controls.Add(table);
             tabControl.TabPages.Add(page);
             return table;
@@ -312,7 +310,6 @@ namespace SyleLin {
             AddRow(picture, "Fade out time (s):", this.fadeOutTimeNumericUpDown);
 
             this.colorsTableLayoutPanel = NewPage(this.tabControl, "Colours", 7);
-            this.colorsTableLayoutPanel.ColumnStyles.Clear();
             foreach (String header in new[] { "", "Nickname", "", "Outline", "Message", "", "Outline" }) {
                 this.colorsTableLayoutPanel.Controls.Add(new Label() { Text = header, AutoSize = true });
             }

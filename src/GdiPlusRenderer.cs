@@ -28,6 +28,8 @@ namespace SyleLin
     private Texture _texture;
     private List<IrcManagerMessage> _messages = new List<IrcManagerMessage>();
     private bool _changed = true;
+    // Width of one space in the font of the current Draw; Measure leaves trailing spaces out.
+    private float _spaceWidth;
 
     public GdiPlusRenderer(GraphicsSystem gs, SyleLinSettings settings)
     {
@@ -73,6 +75,7 @@ namespace SyleLin
         graphics.Clear(Color.Transparent);
         graphics.SmoothingMode = SmoothingMode.AntiAlias;
         float lineHeight = font.GetHeight(graphics);
+        _spaceWidth = "x x".Measure(font).Width - "xx".Measure(font).Width;
         float y = _canvas.Height;
         List<KeyValuePair<float, List<Run>>> placed = new List<KeyValuePair<float, List<Run>>>();
 
@@ -177,11 +180,10 @@ namespace SyleLin
     /// <summary>
     /// Measure leaves out trailing spaces, so they are added at the width of a space.
     /// </summary>
-    private static float Width(string text, Font font)
+    private float Width(string text, Font font)
     {
       string visible = text.TrimEnd(' ');
-      float space = "x x".Measure(font).Width - "xx".Measure(font).Width;
-      return visible.Measure(font).Width + (text.Length - visible.Length) * space;
+      return visible.Measure(font).Width + (text.Length - visible.Length) * _spaceWidth;
     }
 
     private static IEnumerable<string> SplitAfterSpaces(string text)
