@@ -44,8 +44,10 @@ namespace SyleLin
 
       lock (_lock)
       {
-        // A new renderer replaces the old one without disposing it first, so that texture and GDI
-        // resources are left to the garbage collector.
+        // The old renderer is disposed before a new one replaces it, so that its GDI resources are
+        // freed at once.
+        if (_renderer != null)
+          _renderer.Dispose();
         _renderer = new GdiPlusRenderer(GS, _settings);
       }
 
@@ -129,11 +131,12 @@ namespace SyleLin
         BroadcasterNickName = _settings.BroadcasterNickName
       };
 
+      IrcManager ircManager;
       lock (_lock)
       {
         // Built under the lock so MessageReceived cannot see a half-set-up manager; the lists are
         // copied before Start so the first messages are already sorted into roles.
-        _ircManager = new IrcManager(ircSettings);
+        ircManager = _ircManager = new IrcManager(ircSettings);
         
         // Open log diag            
         if (_settings.ShowLogDialog)
@@ -154,9 +157,11 @@ namespace SyleLin
 
         // Ignore
         _ircManager.IgnoreList = _settings.IgnoreList;
-
-        _ircManager.Start();
       }
+
+      // Outside the lock: Start can wait up to 10 seconds for the server, or for the user to close
+      // the error box, and Tick and Render go on meanwhile.
+      ircManager.Start();
     }
 
     private void StopIrcManager()

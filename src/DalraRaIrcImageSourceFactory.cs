@@ -23,8 +23,8 @@ namespace SyleLin
     {
       // Returns true only when the user confirms with OK, which tells the host to apply the edited
       // data.
-      ConfigurationDialog cfg = new ConfigurationDialog(data);
-      return (cfg.ShowDialog() == System.Windows.Forms.DialogResult.OK);     
+      using (ConfigurationDialog cfg = new ConfigurationDialog(data))
+        return (cfg.ShowDialog() == System.Windows.Forms.DialogResult.OK);     
     }
   }
 }

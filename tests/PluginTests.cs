@@ -1,5 +1,9 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using CLROBS;
 using Xunit;
 
@@ -50,6 +54,47 @@ namespace SyleLin.Tests
         ((IDisposable)source).Dispose();
         watcher.WaitFor(":sourcebot!", "QUIT");
       }
+    }
+
+    [Fact]
+    public void TickGoesOnWhileSettingsReconnect()
+    {
+      // A server of the test's own, which answers each login only when the test says so.
+      TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+      listener.Start();
+      XElement data = new XElement(new XElement(null));
+      data.SetString("ircServer", "127.0.0.1");
+      data.SetInt("ircServerPort", ((IPEndPoint)listener.LocalEndpoint).Port);
+      data.SetString("ircServerNickName", "slowbot");
+      data.SetString("ircServerChannelName", "slow");
+
+      AbstractImageSource source = null;
+      Thread create = new Thread(() => source = (AbstractImageSource)LoadFactory().Create(data));
+      create.Start();
+      using (TcpClient first = listener.AcceptTcpClient())
+      {
+        Welcome(first);
+        create.Join();
+        Thread update = new Thread(source.UpdateSettings);
+        update.Start();
+        using (TcpClient second = listener.AcceptTcpClient())
+        {
+          Thread tick = new Thread(() => source.Tick(0.1f));
+          tick.Start();
+          bool ticked = tick.Join(3000);
+          Welcome(second);
+          update.Join();
+          Assert.True(ticked, "Tick waited for the new connection");
+        }
+        ((IDisposable)source).Dispose();
+      }
+      listener.Stop();
+    }
+
+    private static void Welcome(TcpClient client)
+    {
+      byte[] line = Encoding.ASCII.GetBytes(":irc.test 001 slowbot :Welcome\r\n");
+      client.GetStream().Write(line, 0, line.Length);
     }
   }
 }
