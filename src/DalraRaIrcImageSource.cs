@@ -1,8 +1,6 @@
 using System;
 using CLROBS;
-using System.Drawing; // pixelformat
-using System.Windows.Forms; // foreach
-using System.Threading; // mutex support
+using System.Windows.Forms;
 
 namespace SyleLin
 {

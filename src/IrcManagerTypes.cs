@@ -1,10 +1,4 @@
-using Meebey.SmartIrc4net;
 using System;
-using System.ComponentModel; // CloseReason
-using System.Linq; // FirstOrDefault()
-using System.Runtime.InteropServices; // DL extern functions
-using System.Text.RegularExpressions; // IRC regex
-using System.Windows.Forms;
 
 namespace SyleLin
 {
