@@ -28,17 +28,16 @@ namespace SyleLin
 
     public override void UpdateSettings()
     {
-      // RenderWidth and RenderHeight are already clamped to 16..4096, so the uint casts never see
-      // a negative value.
-      uint width = (uint)_settings.RenderWidth;
-      uint height = (uint)_settings.RenderHeight;
+      // RenderWidth and RenderHeight are already clamped to 16..4096.
+      int width = _settings.RenderWidth;
+      int height = _settings.RenderHeight;
 
-      Size.X = (float)width;
-      Size.Y = (float)height;
+      Size.X = width;
+      Size.Y = height;
 
       // Update the OBS defined width and height as well.
-      _settings.ObsDefinedWidth = (int)width;
-      _settings.ObsDefinedHeight = (int)height;
+      _settings.ObsDefinedWidth = width;
+      _settings.ObsDefinedHeight = height;
 
       lock (_lock)
       {
