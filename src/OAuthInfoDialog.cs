@@ -29,7 +29,7 @@ namespace SyleLin {
 
         private void InitializeComponent() {
             this.infoLabel = new System.Windows.Forms.Label();
-            this.label3 = new System.Windows.Forms.Label();
+            this.sourceLabel = new System.Windows.Forms.Label();
             this.oAuthOnlinegeneratorLinkLabel = new System.Windows.Forms.LinkLabel();
             this.sourceLinkLabel = new System.Windows.Forms.LinkLabel();
             base.SuspendLayout();
@@ -40,12 +40,12 @@ namespace SyleLin {
             this.infoLabel.Text = "You need an OAuth token to connect to twitch's IRC server. There is an online OAut" +
                 "h token generator at  twitchapps.com/tmi. I found it at help.twitch.tv so I gues" +
                 "s it's safe to use it.";
-            this.label3.AutoSize = true;
-            this.label3.Location = new System.Drawing.Point(12, 89);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(44, 13);
-            this.label3.TabIndex = 3;
-            this.label3.Text = "Source:";
+            this.sourceLabel.AutoSize = true;
+            this.sourceLabel.Location = new System.Drawing.Point(12, 89);
+            this.sourceLabel.Name = "sourceLabel";
+            this.sourceLabel.Size = new System.Drawing.Size(44, 13);
+            this.sourceLabel.TabIndex = 3;
+            this.sourceLabel.Text = "Source:";
             this.oAuthOnlinegeneratorLinkLabel.AutoSize = true;
             this.oAuthOnlinegeneratorLinkLabel.Location = new System.Drawing.Point(79, 63);
             this.oAuthOnlinegeneratorLinkLabel.Name = "oAuthOnlinegeneratorLinkLabel";
@@ -67,7 +67,7 @@ namespace SyleLin {
             base.ClientSize = new System.Drawing.Size(384, 117);
             base.Controls.Add(this.sourceLinkLabel);
             base.Controls.Add(this.oAuthOnlinegeneratorLinkLabel);
-            base.Controls.Add(this.label3);
+            base.Controls.Add(this.sourceLabel);
             base.Controls.Add(this.infoLabel);
             base.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             base.MaximizeBox = false;
@@ -81,7 +81,7 @@ namespace SyleLin {
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label infoLabel;
-        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label sourceLabel;
         private System.Windows.Forms.LinkLabel oAuthOnlinegeneratorLinkLabel;
         private System.Windows.Forms.LinkLabel sourceLinkLabel;
     }
