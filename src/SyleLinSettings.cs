@@ -309,7 +309,7 @@ namespace SyleLin
     }
 
     // ---
-    // BORADCASTER
+    // BROADCASTER
     // - nickname
     public Color BroadcasterNicknameFontColor
     {
@@ -914,7 +914,7 @@ namespace SyleLin
       }
       set
       {
-        _config.SetInt("showLogDialog", (value == true) ? 1 : 0);
+        _config.SetInt("showLogDialog", value ? 1 : 0);
       }
     }
 
