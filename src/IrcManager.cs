@@ -261,8 +261,7 @@ namespace SyleLin {
 
         public void Dispose() {
             if (_logDialog != null) {
-                FormCollection fc = Application.OpenForms;
-                foreach (Form frm in fc.Cast<Form>().ToArray()) {
+                foreach (Form frm in Application.OpenForms.Cast<Form>().ToArray()) {
                     if (_logDialog == frm) {
                         _logDialog.Close();
                     }
